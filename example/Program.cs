@@ -1,6 +1,10 @@
 // The library's start: plays the game's and the engine's part around the ads layer, on the engine
 // stand-in in stubs/UnityEngine.
 using System;
+using System.Linq;
+using TelmeNo.Mob.Internal.Ads;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace TelmeNo.Mob.Example
 {
@@ -8,7 +12,122 @@ namespace TelmeNo.Mob.Example
     {
         private static void Main()
         {
-            Console.WriteLine("started");
+            SubscribeToAdsEvents();
+            Console.WriteLine("== Simulated ads (DummyNativeAds), frame thread " + Environment.CurrentManagedThreadId);
+            PlaySimulatedAds();
+        }
+
+        private static AdSlots Slots(ProviderType provider)
+        {
+            return new AdSlots
+            {
+                Provider = provider,
+                AdsAppId = "app-1",
+                InterstitialAdId = "interstitial-1",
+                BannerAdId = "banner-1",
+                FullscreenVideoAdId = "fullscreen-1"
+            };
+        }
+
+        private static void SubscribeToAdsEvents()
+        {
+            AdsEvents.OnRewardedVideoLoadedEvent += id => Print("RewardedVideoLoaded", id);
+            AdsEvents.OnRewardedVideoFailedToLoadEvent += (id, error) => Print("RewardedVideoFailedToLoad", id, error);
+            AdsEvents.OnRewardedVideoGotRewardEvent += id => Print("RewardedVideoGotReward", id);
+            AdsEvents.OnRewardedVideoFailedToPlayEvent += (id, error) => Print("RewardedVideoFailedToPlay", id, error);
+            AdsEvents.OnInterstitialLoadedEvent += id => Print("InterstitialLoaded", id);
+            AdsEvents.OnInterstitialFailedEvent += (id, error) => Print("InterstitialFailed", id, error);
+            AdsEvents.OnInterstitialShownEvent += id => Print("InterstitialShown", id);
+            AdsEvents.OnInterstitialClosedEvent += id => Print("InterstitialClosed", id);
+            AdsEvents.OnFullscreenVideoLoadedEvent += id => Print("FullscreenVideoLoaded", id);
+            AdsEvents.OnFullscreenVideoFailedToLoadEvent += (id, error) => Print("FullscreenVideoFailedToLoad", id, error);
+            AdsEvents.OnFullscreenVideoClosedEvent += id => Print("FullscreenVideoClosed", id);
+            AdsEvents.OnBannerShownEvent += id => Print("BannerShown", id);
+            AdsEvents.OnSplashCompletedEvent += () => Print("SplashCompleted");
+        }
+
+        private static void Print(string eventName, params string[] args)
+        {
+            Console.WriteLine("  event " + eventName + "(" + string.Join(", ", args) + ") on thread " + Environment.CurrentManagedThreadId);
+        }
+
+        private static void RunFrame(float seconds)
+        {
+            Console.WriteLine("-- frame of " + seconds + " s");
+            MonoBehaviour.RunFrame(seconds);
+        }
+
+        private static void ShowPopup()
+        {
+            var message = GameObject.Find("Message").GetComponent<Text>().text.Replace("\n", " ");
+            var shown = new[] { "OkButton", "SuccessButton", "FailureButton" }.Where(name => GameObject.Find(name).activeSelf);
+            Console.WriteLine("  popup \"" + message + "\", buttons: " + string.Join(", ", shown));
+        }
+
+        /// <summary>
+        /// Presses a button of the popup as a tester would.
+        /// </summary>
+        private static void Press(string buttonName)
+        {
+            Console.WriteLine("press " + buttonName);
+            GameObject.Find(buttonName).GetComponent<Button>().onClick.Invoke();
+            Console.WriteLine("  popup shown: " + GameObject.Find("PopupAd").activeSelf);
+        }
+
+        private static void ShowBanner()
+        {
+            var banner = GameObject.Find("BannerAd");
+            var rect = banner.GetComponent<RectTransform>();
+            Console.WriteLine("  banner shown: " + banner.activeSelf + ", size " + rect.sizeDelta + " at " + rect.anchoredPosition);
+        }
+
+        private static void PlaySimulatedAds()
+        {
+            INativeAds ads = DummyNativeAds.GetInstance();
+            ads.Init(Slots(ProviderType.TouTiao));
+            Console.WriteLine("provider: " + ads.GetProviderName());
+
+            Console.WriteLine("load rewarded-arg, interstitial-arg and fullscreen-arg");
+            ads.LoadRewardedVideoAd("rewarded-arg");
+            ads.LoadInterstitialAd("interstitial-arg");
+            ads.LoadFullscreenVideoAd("fullscreen-arg");
+            RunFrame(0.5f);
+            RunFrame(0.4f);
+            RunFrame(0.2f);
+            RunFrame(1f);
+
+            Console.WriteLine("show rewarded video rewarded-1");
+            ads.ShowRewardedVideoAd("rewarded-1");
+            ShowPopup();
+            Press("SuccessButton");
+            Console.WriteLine("show rewarded video rewarded-2");
+            ads.ShowRewardedVideoAd("rewarded-2");
+            Press("FailureButton");
+
+            Console.WriteLine("show interstitial");
+            ads.ShowInterstitialAd();
+            ShowPopup();
+            Press("OkButton");
+            Console.WriteLine("show fullscreen video");
+            ads.ShowFullscreenVideoAd();
+            Press("OkButton");
+            Console.WriteLine("show splash splash-1");
+            ads.ShowSplashAd("splash-1");
+            Press("OkButton");
+
+            Console.WriteLine("remove banner before any was displayed");
+            ads.RemoveBannerAd();
+            Console.WriteLine("  nothing happened");
+            Screen.height = 2560;
+            Console.WriteLine("display banner-arg at Top, Screen.height " + Screen.height);
+            ads.DisplayBannerAd("banner-arg", BannerAdPosition.Top);
+            ShowBanner();
+            Console.WriteLine("display banner-arg at Bottom");
+            ads.DisplayBannerAd("banner-arg", BannerAdPosition.Bottom);
+            ShowBanner();
+            Console.WriteLine("remove banner");
+            ads.RemoveBannerAd();
+            ShowBanner();
         }
     }
 }

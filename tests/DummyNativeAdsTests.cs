@@ -81,5 +81,105 @@ namespace TelmeNo.Mob.Tests
                 AdsEvents.OnFullscreenVideoFailedToLoadEvent -= fullscreenFailed;
             }
         }
+
+        [Fact]
+        public void RewardedPopupReportsTheButtonPressed()
+        {
+            Action<string> reward = id => _events.Add("reward " + id);
+            Action<string, string> failed = (id, error) => _events.Add("failed " + id + " " + error);
+            AdsEvents.OnRewardedVideoGotRewardEvent += reward;
+            AdsEvents.OnRewardedVideoFailedToPlayEvent += failed;
+            try
+            {
+                var ads = InitDummy();
+                ads.ShowRewardedVideoAd("rewarded-1");
+                Assert.Contains("激励视频广告", GameObject.Find("Message").GetComponent<Text>().text);
+                Assert.True(IsActive("PopupAd"));
+                Assert.True(IsActive("SuccessButton"));
+                Assert.True(IsActive("FailureButton"));
+                Assert.False(IsActive("OkButton"));
+
+                Press("SuccessButton");
+                Assert.Equal(new[] { "reward rewarded-1" }, _events);
+                Assert.False(IsActive("PopupAd"));
+
+                ads.ShowRewardedVideoAd("rewarded-2");
+                Press("FailureButton");
+                Assert.Equal(new[] { "reward rewarded-1", "failed rewarded-2 Fake error" }, _events);
+                Assert.False(IsActive("PopupAd"));
+            }
+            finally
+            {
+                AdsEvents.OnRewardedVideoGotRewardEvent -= reward;
+                AdsEvents.OnRewardedVideoFailedToPlayEvent -= failed;
+            }
+        }
+
+        [Fact]
+        public void OkClosesInterstitialFullscreenVideoAndSplash()
+        {
+            Action<string> shown = id => _events.Add("shown " + id);
+            Action<string> closed = id => _events.Add("closed " + id);
+            Action<string> fullscreenClosed = id => _events.Add("fullscreen closed " + id);
+            Action splash = () => _events.Add("splash completed");
+            AdsEvents.OnInterstitialShownEvent += shown;
+            AdsEvents.OnInterstitialClosedEvent += closed;
+            AdsEvents.OnFullscreenVideoClosedEvent += fullscreenClosed;
+            AdsEvents.OnSplashCompletedEvent += splash;
+            try
+            {
+                var ads = InitDummy();
+                ads.ShowInterstitialAd();
+                Assert.Equal(new[] { "shown interstitial" }, _events);
+                Assert.True(IsActive("OkButton"));
+                Assert.False(IsActive("SuccessButton"));
+                Assert.False(IsActive("FailureButton"));
+                Press("OkButton");
+                Assert.False(IsActive("PopupAd"));
+
+                ads.ShowFullscreenVideoAd();
+                Press("OkButton");
+                ads.ShowSplashAd("splash");
+                Press("OkButton");
+                Assert.Equal(new[] { "shown interstitial", "closed interstitial", "fullscreen closed fullscreen", "splash completed" }, _events);
+            }
+            finally
+            {
+                AdsEvents.OnInterstitialShownEvent -= shown;
+                AdsEvents.OnInterstitialClosedEvent -= closed;
+                AdsEvents.OnFullscreenVideoClosedEvent -= fullscreenClosed;
+                AdsEvents.OnSplashCompletedEvent -= splash;
+            }
+        }
+
+        [Fact]
+        public void BannerIsScaledPlacedAndRemoved()
+        {
+            Action<string> shown = id => _events.Add("banner " + id);
+            AdsEvents.OnBannerShownEvent += shown;
+            try
+            {
+                var ads = InitDummy();
+                Screen.height = 2560;
+                ads.DisplayBannerAd("banner-arg", BannerAdPosition.Top);
+                var banner = GameObject.Find("BannerAd");
+                var rect = banner.GetComponent<RectTransform>();
+                Assert.True(banner.activeSelf);
+                Assert.Equal(new[] { "banner banner" }, _events);
+                Assert.Equal(new Vector2(320f, 50f), rect.sizeDelta);
+                Assert.Equal(new Vector2(0f, 615f), rect.anchoredPosition);
+
+                ads.DisplayBannerAd("banner-arg", BannerAdPosition.Bottom);
+                Assert.Equal(new Vector2(0f, -615f), rect.anchoredPosition);
+
+                ads.RemoveBannerAd();
+                Assert.False(banner.activeSelf);
+                Assert.Equal(2, _events.Count);
+            }
+            finally
+            {
+                AdsEvents.OnBannerShownEvent -= shown;
+            }
+        }
     }
 }
