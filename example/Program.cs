@@ -2,6 +2,7 @@
 // stand-in in stubs/UnityEngine.
 using System;
 using System.Linq;
+using System.Threading;
 using TelmeNo.Mob.Internal.Ads;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,9 @@ namespace TelmeNo.Mob.Example
             SubscribeToAdsEvents();
             Console.WriteLine("== Simulated ads (DummyNativeAds), frame thread " + Environment.CurrentManagedThreadId);
             PlaySimulatedAds();
+            Console.WriteLine();
+            Console.WriteLine("== Android bridge (TTAndroidNativeAds)");
+            PlayAndroidBridge();
         }
 
         private static AdSlots Slots(ProviderType provider)
@@ -34,6 +38,7 @@ namespace TelmeNo.Mob.Example
             AdsEvents.OnRewardedVideoLoadedEvent += id => Print("RewardedVideoLoaded", id);
             AdsEvents.OnRewardedVideoFailedToLoadEvent += (id, error) => Print("RewardedVideoFailedToLoad", id, error);
             AdsEvents.OnRewardedVideoGotRewardEvent += id => Print("RewardedVideoGotReward", id);
+            AdsEvents.OnRewardedVideoClosedEvent += id => Print("RewardedVideoClosed", id);
             AdsEvents.OnRewardedVideoFailedToPlayEvent += (id, error) => Print("RewardedVideoFailedToPlay", id, error);
             AdsEvents.OnInterstitialLoadedEvent += id => Print("InterstitialLoaded", id);
             AdsEvents.OnInterstitialFailedEvent += (id, error) => Print("InterstitialFailed", id, error);
@@ -128,6 +133,52 @@ namespace TelmeNo.Mob.Example
             Console.WriteLine("remove banner");
             ads.RemoveBannerAd();
             ShowBanner();
+        }
+
+        private static void PlayAndroidBridge()
+        {
+            Screen.orientation = ScreenOrientation.Portrait;
+            Application.productName = "Example Game";
+
+            Console.WriteLine("init with GuangDianTong");
+            try
+            {
+                new TTAndroidNativeAds().Init(Slots(ProviderType.GuangDianTong));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("  threw: " + e.Message + " Java objects made: " + AndroidJavaObject.Created.Count);
+            }
+
+            Console.WriteLine("init with TouTiao, portrait, product " + Application.productName);
+            INativeAds ads = new TTAndroidNativeAds();
+            ads.Init(Slots(ProviderType.TouTiao));
+            Console.WriteLine("provider: " + ads.GetProviderName());
+            ads.LoadRewardedVideoAd("rewarded-1");
+            ads.ShowRewardedVideoAd("rewarded-1");
+            ads.LoadInterstitialAd("interstitial-1");
+            ads.ShowInterstitialAd();
+            ads.LoadFullscreenVideoAd("fullscreen-1");
+            ads.ShowFullscreenVideoAd();
+            ads.DisplayBannerAd("banner-1", BannerAdPosition.Top);
+            ads.RemoveBannerAd();
+            ads.ShowSplashAd("splash-1");
+
+            // Java calls back on the proxy that Init handed it, on a thread of its own.
+            var proxy = (AndroidJavaProxy)AndroidJavaObject.Created.Last().Calls[0].Args.Last();
+            var java = new Thread(() =>
+            {
+                Console.WriteLine("Java thread " + Environment.CurrentManagedThreadId + " calls back " + proxy);
+                proxy.Invoke("OnPluginRewardedVideoLoaded", "rewarded-1");
+                proxy.Invoke("OnPluginRewardedVideoDidGetReward", "rewarded-1");
+                proxy.Invoke("OnPluginRewardedVideoClosed", "rewarded-1");
+                proxy.Invoke("OnPluginInterstitialFailed", "interstitial-1", "no fill");
+                proxy.Invoke("OnPluginSplashCompleted");
+            });
+            java.Start();
+            java.Join();
+            Console.WriteLine("  no event yet");
+            RunFrame(0f);
         }
     }
 }
