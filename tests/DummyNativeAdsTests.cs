@@ -160,6 +160,7 @@ namespace TelmeNo.Mob.Tests
             try
             {
                 var ads = InitDummy();
+                Screen.width = 1440;
                 Screen.height = 2560;
                 ads.DisplayBannerAd("banner-arg", BannerAdPosition.Top);
                 var banner = GameObject.Find("BannerAd");
@@ -172,9 +173,16 @@ namespace TelmeNo.Mob.Tests
                 ads.DisplayBannerAd("banner-arg", BannerAdPosition.Bottom);
                 Assert.Equal(new Vector2(0f, -615f), rect.anchoredPosition);
 
+                // The scaler matches width: a 1080 by 2400 screen gives a 720 by 1600 canvas.
+                Screen.width = 1080;
+                Screen.height = 2400;
+                ads.DisplayBannerAd("banner-arg", BannerAdPosition.Top);
+                Assert.Equal(640f * 720f / 1080f, rect.sizeDelta.x, 3);
+                Assert.Equal(800f - 50f * 720f / 1080f, rect.anchoredPosition.y, 3);
+
                 ads.RemoveBannerAd();
                 Assert.False(banner.activeSelf);
-                Assert.Equal(2, _events.Count);
+                Assert.Equal(3, _events.Count);
             }
             finally
             {

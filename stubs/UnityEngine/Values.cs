@@ -129,6 +129,8 @@ namespace UnityEngine
     /// </summary>
     public static class Screen
     {
+        public static int width { get; set; } = 1080;
+
         public static int height { get; set; } = 1920;
 
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;

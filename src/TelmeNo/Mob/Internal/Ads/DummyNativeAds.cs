@@ -116,16 +116,19 @@ namespace TelmeNo.Mob.Internal.Ads
             if (_bannerPanel == null)
                 _bannerPanel = CreateBanner();
             
-            // GetBannerSize is treated as screen pixels and converted to canvas units. Example:
-            // with Screen.height 2560, scale is 1280/2560 = 0.5 and the banner becomes 320 by 50.
+            // GetBannerSize is treated as screen pixels and converted to canvas units. The canvas
+            // scaler matches width, so the canvas is 720 wide and Screen.height * scale high.
+            // Example: with a 1440 by 2560 screen, scale is 720/1440 = 0.5 and the banner becomes
+            // 320 by 50.
             Vector2 size = GetBannerSize();
             Vector2 canvasSize = GetCanvasSize();
-            float scale = canvasSize.y / Screen.height;
+            float scale = canvasSize.x / Screen.width;
             Vector2 sizeDelta = size * scale;
+            canvasSize.y = Screen.height * scale;
 
             var rectTransform = _bannerPanel.GetComponent<RectTransform>();
             // The banner is anchored at the centre. In that example y = 640 - 25 = 615 puts its
-            // top edge on the top of a 1280-high canvas, and Bottom mirrors it to -615.
+            // top edge on the top of the 1280-high canvas, and Bottom mirrors it to -615.
             Vector2 pos = new Vector2(0f, canvasSize.y * 0.5f - sizeDelta.y * 0.5f);
             if (adPosition == BannerAdPosition.Bottom)
                 pos.y *= -1;
