@@ -411,13 +411,13 @@ namespace TelmeNo.Mob.Internal.Ads
         void LayoutPanelForType(PopupAd popupAd)
         {
             string type;
-            bool isRewardVideo = true;
+            bool showOkButton = true;
 
             switch (popupAd)
             {
                 case PopupAd.RewardedVideo:
                     type = "激励视频广告";
-                    isRewardVideo = false;
+                    showOkButton = false;
                     break;
                 case PopupAd.Interstitial:
                     type = "插屏广告";
@@ -440,7 +440,7 @@ namespace TelmeNo.Mob.Internal.Ads
 
             // Rewarded video shows the success and failure pair so the tester picks the outcome.
             // Every other type shows only OK.
-            if (isRewardVideo)
+            if (showOkButton)
             {
                 _okButton.SetActive(true);
                 _successButton.SetActive(false);
